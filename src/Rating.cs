@@ -125,7 +125,7 @@ public class Rating : MonoBehaviour
             {
                 s1.spriteName = "bar_red";
             }
-            if ((i + 1) / 2 == r)
+            if ((i + 1) / 2 == r && r <= 5)
             {
                 top5 = true;
                   s1.spriteName = "bar_green";
