@@ -60,11 +60,12 @@ namespace UnityEngine
             }
             foreach (var r in routines.ToList())
             {
-                if (!objects.Contains(r.owner.gameObject))
+                // A yielded WWW holds its coroutine until the request is done.
+                if (objects.Contains(r.owner.gameObject) && r.body.Current is WWW www && !www.Wait())
                 {
-                    routines.Remove(r);
+                    continue;
                 }
-                else if (!(r.body.Current is WWW www && !www.Wait()) && !r.body.MoveNext())
+                if (!objects.Contains(r.owner.gameObject) || !r.body.MoveNext())
                 {
                     routines.Remove(r);
                 }
