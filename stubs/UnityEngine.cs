@@ -60,12 +60,13 @@ namespace UnityEngine
             }
             foreach (var r in routines.ToList())
             {
+                bool alive = objects.Contains(r.owner.gameObject);
                 // A yielded WWW holds its coroutine until the request is done.
-                if (objects.Contains(r.owner.gameObject) && r.body.Current is WWW www && !www.Wait())
+                if (alive && r.body.Current is WWW www && !www.Wait())
                 {
                     continue;
                 }
-                if (!objects.Contains(r.owner.gameObject) || !r.body.MoveNext())
+                if (!alive || !r.body.MoveNext())
                 {
                     routines.Remove(r);
                 }
