@@ -106,6 +106,13 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
+        // As in Unity, an object compares equal to null once it is destroyed or dropped by a level load.
+        internal virtual bool alive => true;
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (a is null || !a.alive) && (b is null || !b.alive);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public override bool Equals(object other) => base.Equals(other);
+        public override int GetHashCode() => base.GetHashCode();
+
         // Only prefabs from Resources.Load are instantiated: the host builds a fresh copy.
         public static Object Instantiate(Object original)
         {
@@ -136,6 +143,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool keep;
         public Transform transform { get; }
+
+        internal override bool alive => Engine.objects.Contains(this);
 
         public GameObject(string name)
         {
@@ -176,6 +185,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
+        internal override bool alive => gameObject.alive;
 
         public override string name
         {

@@ -130,6 +130,9 @@ public class GameTests
         Assert.NotEqual(first, Picture);
         Assert.Equal("30 '", Label("Clock").text);
         Assert.Equal("item", Find<UIButton>("b" + pick).normalSprite);
+        Player.Do("ButtonAnswer.OnClick" + Pick(true));
+        Player.Do("ButtonAnswer.OnPopupYes");
+        Until(() => Label("Score").text == "2");
     }
 
     [Fact]
