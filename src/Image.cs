@@ -102,6 +102,8 @@ public class Image : MonoBehaviour
                 }
                 break;
             case 2:
+                popup.UnloadPopup();
+                LoadAnswer();
                 if (bAnswer)
                 {
                     if (pick >= 0)
@@ -198,7 +200,7 @@ public class Image : MonoBehaviour
 
     public void OnclickABCD(int option)
     {
-        if (pick != -1)
+        if (pick != -1 || status != 0)
         {
             return;
         }
@@ -241,6 +243,10 @@ public class Image : MonoBehaviour
 
     public void OnclickYes()
     {
+        if (pick == -1 || status != 0)
+        {
+            return;
+        }
         //show answer
         (listUIButton[pick] as UIButton).normalSprite = "item1";
         (listUILabel[pick] as UILabel).color = Color.green;

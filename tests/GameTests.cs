@@ -166,6 +166,31 @@ public class GameTests
     }
 
     [Fact]
+    public void When_the_time_runs_out_the_popup_closes_and_no_pick_counts_until_the_next_question()
+    {
+        // No pick: a pick and Yes during the reveal change nothing.
+        Player.Do("ButtonMenu.OnclickStart");
+        Player.Do("wait 31");
+        Player.Do("ButtonAnswer.OnClickA");
+        Assert.NotEqual(new Vector3(0, 20, 0), Find<SpringPosition>("spring").target);
+        Player.Do("ButtonAnswer.OnPopupYes");
+        Until(() => Picture != "Res/qmark");
+        Assert.Equal("-1", Label("Score").text);
+
+        // A pick left open is judged once: the popup closes, the names come back, and Yes does nothing, then or later.
+        Player.Do("ButtonAnswer.OnClickA");
+        Player.Do("wait 31");
+        string score = Label("Score").text;
+        Assert.Equal(new Vector3(0, -150, 0), Find<SpringPosition>("spring").target);
+        Assert.Equal(new Vector3(6.47f, -28, 0), Find<SpringPosition>("anwer").target);
+        Until(() => Picture == "Res/qmark");
+        Player.Do("ButtonAnswer.OnPopupYes");
+        Until(() => Picture != "Res/qmark");
+        Player.Do("ButtonAnswer.OnPopupYes");
+        Assert.Equal(score, Label("Score").text);
+    }
+
+    [Fact]
     public void The_sound_manager_comes_from_its_prefab_outlives_a_load_and_mutes()
     {
         Player.Do("ButtonMenu.OnclickStart");
