@@ -22,6 +22,7 @@ public class Clock : MonoBehaviour {
         start = Time.timeSinceLevelLoad;
         first = false;
         stop = false;
+        label.color = Color.white;
     }
 	
 	// Update is called once per frame

@@ -27,7 +27,7 @@ public class LoginButton : MonoBehaviour
             elapsedTime += Time.deltaTime;
             if (elapsedTime >= waitTime)
             {
-                StopCoroutine("loadGameInfo");
+                StopCoroutine("LoadHTML");
                 httpRequestGameInfo.Dispose();
                 httpRequestGameInfo = null;
                 loadsucess = -1;
@@ -66,7 +66,7 @@ public class LoginButton : MonoBehaviour
             loadsucess = -2;
             return;
         }
-        StartCoroutine(LoadHTML(s));
+        StartCoroutine("LoadHTML", s);
 	}
 
     public IEnumerator LoadHTML(string t)

@@ -47,7 +47,7 @@ public class Rating : MonoBehaviour
     public void Refresh()
     {
         listUser = new ArrayList();
-        base.StartCoroutine(LoadHTML());
+        base.StartCoroutine("LoadHTML");
         loadsucess = 0;
         elapsedTime = 0;
         top5 = false;
@@ -65,7 +65,7 @@ public class Rating : MonoBehaviour
             elapsedTime += Time.deltaTime;
             if (elapsedTime >= waitTime)
             {
-                StopCoroutine("loadGameInfo");
+                StopCoroutine("LoadHTML");
                 httpRequestGameInfo.Dispose();
                 httpRequestGameInfo = null;
                 loadsucess = -1;

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
         public static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<(MonoBehaviour owner, IEnumerator body)> routines = new List<(MonoBehaviour, IEnumerator)>();
+        internal static readonly List<(MonoBehaviour owner, IEnumerator body, string name)> routines = new List<(MonoBehaviour, IEnumerator, string)>();
         internal static readonly List<(GameObject target, float due)> destroys = new List<(GameObject, float)>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
@@ -226,18 +226,29 @@ namespace UnityEngine
     {
         internal bool started;
 
-        // Runs the body up to its first yield now, the rest on later frames.
         public void StartCoroutine(IEnumerator routine)
+        {
+            Run(routine, null);
+        }
+
+        public void StartCoroutine(string methodName, object value = null)
+        {
+            Run((IEnumerator)GetType().GetMethod(methodName).Invoke(this, value == null ? null : new[] { value }), methodName);
+        }
+
+        // Runs the body up to its first yield now, the rest on later frames.
+        void Run(IEnumerator routine, string name)
         {
             if (routine.MoveNext())
             {
-                Engine.routines.Add((this, routine));
+                Engine.routines.Add((this, routine, name));
             }
         }
 
-        // Unity stops here only coroutines started by that method name; the game starts none so.
+        // As in Unity, this stops only the coroutines started by that method name.
         public void StopCoroutine(string methodName)
         {
+            Engine.routines.RemoveAll(r => ReferenceEquals(r.owner, this) && r.name == methodName);
         }
     }
 
