@@ -60,7 +60,7 @@ namespace UnityEngine
             }
             foreach (var r in routines.ToList())
             {
-                bool alive = objects.Contains(r.owner.gameObject);
+                bool alive = r.owner.alive;
                 // A yielded WWW holds its coroutine until the request is done.
                 if (alive && r.body.Current is WWW www && !www.Wait())
                 {
