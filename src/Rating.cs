@@ -47,7 +47,7 @@ public class Rating : MonoBehaviour
     public void Refresh()
     {
         listUser = new ArrayList();
-        base.StartCoroutine("LoadHTML");
+        StartCoroutine("LoadHTML");
         loadsucess = 0;
         elapsedTime = 0;
         top5 = false;
@@ -106,8 +106,7 @@ public class Rating : MonoBehaviour
     
     private void ProcessData(string text)
     {
-        string s = text;
-        text = s + " ... ... "+PlayerPrefs.GetString("KEY_NAME")+" "+PlayerPrefs.GetInt("KEY_SCORE");
+        text += " ... ... "+PlayerPrefs.GetString("KEY_NAME")+" "+PlayerPrefs.GetInt("KEY_SCORE");
         string[] data = text.Split();
         you.text = "You : " + data[0];
         loadsucess = 1;
