@@ -8,7 +8,7 @@ public class Clock : MonoBehaviour {
     private float start;
     private bool first;
     public bool stop;
-    private int num = 30;
+    private int seconds = 30;
 
    
 
@@ -27,7 +27,7 @@ public class Clock : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        current = num - (int)(Time.timeSinceLevelLoad - start);
+        current = seconds - (int)(Time.timeSinceLevelLoad - start);
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Application.LoadLevel("menu");

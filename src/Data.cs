@@ -163,7 +163,7 @@ public class Data
         return list[n] + "1";
     }
 
-    ArrayList lt1;
+    ArrayList used;
 
     private int GetRandom(int ans)
     {
@@ -171,9 +171,9 @@ public class Data
         {
             int n = UnityEngine.Random.Range(0, list.Count);
             bool ok = true;
-            for (int i = 0; i < lt1.Count; i++)
+            for (int i = 0; i < used.Count; i++)
             {
-                if (n == (int)lt1[i])
+                if (n == (int)used[i])
                 {
                     ok = false;
                     break;
@@ -182,7 +182,7 @@ public class Data
 
             if (ok == true && n != ans)
             {
-                lt1.Add(n);
+                used.Add(n);
                 return n;
             }
         }
@@ -192,7 +192,7 @@ public class Data
     public Answer GetAnswer(int i)
     {
         Answer ans = new Answer();
-        lt1 = new ArrayList();
+        used = new ArrayList();
         int n;
         n = GetRandom(i);
         ans.A = new dto(n, (string)list[n]);

@@ -118,23 +118,23 @@ public class Rating : MonoBehaviour
             go.transform.parent = root.transform;
             go.transform.localPosition = new Vector3(0, top - 25 * i / 2, 0);
             go.transform.localScale = new Vector3(1, 1, 1);
-            UILabel[] temp = go.GetComponentsInChildren<UILabel>();
-            UISprite s1 = go.GetComponentInChildren<UISprite>();
+            UILabel[] labels = go.GetComponentsInChildren<UILabel>();
+            UISprite bar = go.GetComponentInChildren<UISprite>();
             if (i == 1)
             {
-                s1.spriteName = "bar_red";
+                bar.spriteName = "bar_red";
             }
             if ((i + 1) / 2 == r && r <= 5)
             {
                 top5 = true;
-                  s1.spriteName = "bar_green";
+                  bar.spriteName = "bar_green";
             }
           if((i+1)/2==7)
           {
               
               if (!top5)
               {
-                  s1.spriteName = "bar_green";
+                  bar.spriteName = "bar_green";
               }
               else
               {
@@ -143,7 +143,7 @@ public class Rating : MonoBehaviour
               }
               
           }
-            foreach (UILabel label in temp)
+            foreach (UILabel label in labels)
             {
                 switch (label.text)
                 {
